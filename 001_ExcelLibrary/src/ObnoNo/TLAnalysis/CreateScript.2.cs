@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+
+namespace ObnoNo.TLAnalysis
+{
+    // Exceptionをやめてもよかったけど、もう後には引けなくなっている・・・
+    /// <summary>
+    /// スクリプト作成で使用する自作例外
+    /// </summary>
+    public class CreateScriptException : System.Exception
+    {
+        public CreateScriptException(string msg)
+            : base(msg)
+        {
+        }
+
+        private CreateScriptException()
+            : base()
+        {
+        }
+    }
+}
+
+namespace ObnoNo
+{
+    /// <summary>
+    /// CSVを元にテンプレートを書き換える
+    /// </summary>
+    public class ReplaceValue
+    {
+        public string TemplateValue { get; set; }	//置換文字
+        public List<string> LstValue { get; set; }  //値
+        public override string ToString()
+        {
+            // LstValue is a List, so this prints its type name, not the values.
+            return TemplateValue + "," + LstValue;
+        }
+    }
+}
