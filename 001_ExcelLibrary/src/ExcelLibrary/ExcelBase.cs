@@ -247,7 +247,26 @@ namespace ExcelLibrary
         /// <returns>生成したCOM。未インストールの場合null。</returns>
         protected object CreateObject(ComAutoReleasePool cp, string name)
         {
-            Type type = Type.GetTypeFromProgID(name);
+            Type type;
+            try
+            {
+                type = Type.GetTypeFromProgID(name);
+            }
+            catch (NotImplementedException)
+            {
+                // MonoはProgIDからの型取得を実装していないので、VBランタイムに[ProgId]のクラスを探させる
+                try
+                {
+                    object vbObj = Microsoft.VisualBasic.Interaction.CreateObject(name);
+                    cp.AddComObject(vbObj);
+                    return vbObj;
+                }
+                catch (Exception)
+                {
+                    //見つからない場合は、インストールされていない場合と同じくnullを返す
+                    return null;
+                }
+            }
 
             //インストールされていない場合は、nullを返す
             if(type == null)
