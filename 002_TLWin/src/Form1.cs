@@ -21,12 +21,12 @@ namespace TLWin
         /// <summary>
         /// Excelコンフィグファイルのパス
         /// </summary>
-        private const string PATH_CONF_EXCELCONF = @"conf\xlsconf\";
+        private const string PATH_CONF_EXCELCONF = "conf/xlsconf/";
 
         /// <summary>
         /// パス一覧ファイルのパス
         /// </summary>
-        private const string PATH_CONF_PATH = @"conf\path\";
+        private const string PATH_CONF_PATH = "conf/path/";
 
         /// <summary>
         /// 入力ファイルのパス
@@ -81,7 +81,7 @@ namespace TLWin
 
             // パス一覧ファイルを取得する
             List<string> _lstInuput = null;
-            // The recent-path lists load from relative paths under conf\path. That makes them
+            // The recent-path lists load from relative paths under conf/path. That makes them
             // depend on the current working directory, not the executable's folder.
             _lstInuput = io.OpenFile(PATH_CONF_PATH + FILE_INFILE_LIST);
             this.lstTxtInputFilePath.AddFileNameRange(_lstInuput);

@@ -12,7 +12,7 @@ namespace TLCon
 {
     class Program
     {
-        private const string PATH_CONF_EXCELCONF = "conf\\xlsconf\\";
+        private const string PATH_CONF_EXCELCONF = "conf/xlsconf/";
         private static FileIO io = new FileIO();
         private static bool rdoSheetPtnAll;
         private static bool rdoSheetPtnSelect;
@@ -139,10 +139,10 @@ namespace TLCon
                         }
                         else
                         {
-                            // The config name is resolved against conf\xlsconf\ relative to the
+                            // The config name is resolved against conf/xlsconf/ relative to the
                             // working directory, so the tool must be started from the folder that
                             // holds conf. For example, "一覧.xls.txt" becomes
-                            // "conf\xlsconf\一覧.xls.txt".
+                            // "conf/xlsconf/一覧.xls.txt".
                             strConfig = PATH_CONF_EXCELCONF + strConfig;
                             if (!File.Exists(strConfig))
                             {
