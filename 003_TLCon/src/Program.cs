@@ -200,6 +200,7 @@ namespace TLCon
                 Console.WriteLine("-tpl テンプレートファイルパス･･･" + strTpl);
                 if (strConfig != "")
                 {
+                    strConfig = PATH_CONF_EXCELCONF + strConfig;
                     Console.WriteLine("-xlsconf conf/xlsconf内のファイル名…" + strConfig.Replace(PATH_CONF_EXCELCONF, ""));
                 }
 
@@ -437,7 +438,7 @@ namespace TLCon
                     if (IsErrCellStringFormat(trimStr, out _row, out _col))
                     {
                         Console.WriteLine("その他データセルが正しくありません。（" + trimStr + "）");
-                        return false;
+                        return true;
                     }
                     Cell c = new Cell();
                     c.Row = _row;
