@@ -234,4 +234,35 @@ namespace TL.Tests
             Application.DoEvents();
         }
     }
+
+    /// <summary>
+    /// The CSV, template and workbook that the job tests share, and the text they give.
+    /// </summary>
+    public static class Samples
+    {
+        public const string Generated = "class VO {\r\n    private String userId;\r\n    private int age;\r\n}\r\n";
+
+        public static void WriteCsvAndTemplate(WorkFolder w)
+        {
+            w.Write("a.csv", "NAME,TYPE", "userId,String", "age,int");
+            w.Write("t.txt", "class VO {", "%START%", "    private %TYPE% %NAME%;", "%END%", "}");
+        }
+
+        /// <summary>
+        /// book.xlsx: sheet 一覧 with the CSV's rows from A2 under a line in A1, and Sheet2 with
+        /// its first data row only.
+        /// </summary>
+        public static void WriteBook(WorkFolder w)
+        {
+            var rows = new[]
+            {
+                new[] { "タイトル" },
+                new[] { "NAME", "TYPE" },
+                new[] { "userId", "String" },
+                new[] { "age", "int" },
+            };
+            w.Book("book.xlsx", WorkFolder.Sheet("一覧", rows), WorkFolder.Sheet("Sheet2", rows.Take(3).ToArray()));
+            w.Write("t.txt", "class VO {", "%START%", "    private %TYPE% %NAME%;", "%END%", "}");
+        }
+    }
 }

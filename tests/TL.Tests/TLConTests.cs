@@ -7,14 +7,6 @@ namespace TL.Tests
 {
     public class TLConTests
     {
-        private static void WriteCsvAndTemplate(WorkFolder w)
-        {
-            w.Write("a.csv", "NAME,TYPE", "userId,String", "age,int");
-            w.Write("t.txt", "class VO {", "%START%", "    private %TYPE% %NAME%;", "%END%", "}");
-        }
-
-        private const string Generated = "class VO {\r\n    private String userId;\r\n    private int age;\r\n}\r\n";
-
         [Fact]
         public void NoArgumentsPrintsTheHelp()
         {
@@ -32,11 +24,11 @@ namespace TL.Tests
         {
             using (var w = new WorkFolder())
             {
-                WriteCsvAndTemplate(w);
+                Samples.WriteCsvAndTemplate(w);
                 string printed = Programs.RunTl("-in", "a.csv", "-tpl", "t.txt", "-out", "out.txt", "-enc", "unicode");
                 Assert.Contains("出力パス：" + Path.Combine(w.Dir, "out.txt"), printed);
                 byte[] bytes = File.ReadAllBytes(Path.Combine(w.Dir, "out.txt"));
-                Assert.Equal(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes(Generated)), bytes);
+                Assert.Equal(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes(Samples.Generated)), bytes);
             }
         }
 
@@ -45,7 +37,7 @@ namespace TL.Tests
         {
             using (var w = new WorkFolder())
             {
-                WriteCsvAndTemplate(w);
+                Samples.WriteCsvAndTemplate(w);
                 string printed = Programs.RunTl("-in", "a.csv", "-tpl", "t.txt", "-out", "out.txt", "-enc", "euc");
                 Assert.Contains("-enc エンコードの値が正しくありません：euc", printed);
                 Assert.Contains("パラメータ不正による終了。", printed);
@@ -62,7 +54,7 @@ namespace TL.Tests
         {
             using (var w = new WorkFolder())
             {
-                WriteCsvAndTemplate(w);
+                Samples.WriteCsvAndTemplate(w);
                 string printed = Programs.RunTl("-in", "none.csv", "-tpl", "none.txt", "-out", "out.txt");
                 Assert.Contains("CSVファイルが存在しません。", printed);
                 Assert.Contains("テンプレートファイルが存在しません。", printed);
@@ -81,23 +73,15 @@ namespace TL.Tests
         {
             using (var w = new WorkFolder())
             {
-                WriteCsvAndTemplate(w);
+                Samples.WriteCsvAndTemplate(w);
                 var result = Programs.RunTlInProcess("-in", "a.csv", "-tpl", "t.txt");
                 Assert.Contains("□クリップボードの場合で実行します。", result.Item1);
-                Assert.Equal(Generated, result.Item2);
+                Assert.Equal(Samples.Generated, result.Item2);
             }
         }
         private static void WriteBook(WorkFolder w, bool allSheets, string sheetName)
         {
-            var rows = new[]
-            {
-                new[] { "タイトル" },
-                new[] { "NAME", "TYPE" },
-                new[] { "userId", "String" },
-                new[] { "age", "int" },
-            };
-            w.Book("book.xlsx", WorkFolder.Sheet("一覧", rows), WorkFolder.Sheet("Sheet2", rows.Take(3).ToArray()));
-            w.Write("t.txt", "class VO {", "%START%", "    private %TYPE% %NAME%;", "%END%", "}");
+            Samples.WriteBook(w);
             w.Write("conf/xlsconf/book.xlsx.txt", allSheets ? "True" : "False", allSheets ? "False" : "True", allSheets ? "java" : "",
                 sheetName, "A2", "B2", "False", "A3", "", "", "False");
         }
@@ -110,7 +94,7 @@ namespace TL.Tests
                 WriteBook(w, false, "一覧");
                 string printed = Programs.RunTl("-in", "book.xlsx", "-tpl", "t.txt", "-out", "out.txt", "-enc", "utf8", "-xlsconf", "book.xlsx.txt");
                 Assert.Contains("変換開始（シート名：一覧）", printed);
-                Assert.Equal(Generated, w.Read("out.txt"));
+                Assert.Equal(Samples.Generated, w.Read("out.txt"));
             }
         }
 
@@ -122,7 +106,7 @@ namespace TL.Tests
                 WriteBook(w, true, "");
                 Directory.CreateDirectory(Path.Combine(w.Dir, "out"));
                 Programs.RunTl("-in", "book.xlsx", "-tpl", "t.txt", "-out", "out", "-enc", "utf8", "-xlsconf", "book.xlsx.txt");
-                Assert.Equal(Generated, w.Read("out/一覧.java"));
+                Assert.Equal(Samples.Generated, w.Read("out/一覧.java"));
                 Assert.Equal("class VO {\r\n    private String userId;\r\n}\r\n", w.Read("out/Sheet2.java"));
             }
         }
@@ -134,7 +118,7 @@ namespace TL.Tests
             {
                 WriteBook(w, false, "一覧");
                 var result = Programs.RunTlInProcess("-in", "book.xlsx", "-tpl", "t.txt", "-xlsconf", "book.xlsx.txt");
-                Assert.Equal(Generated, result.Item2);
+                Assert.Equal(Samples.Generated, result.Item2);
             }
         }
 
