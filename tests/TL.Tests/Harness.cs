@@ -245,6 +245,11 @@ namespace TL.Tests
         public static void WriteCsvAndTemplate(WorkFolder w)
         {
             w.Write("a.csv", "NAME,TYPE", "userId,String", "age,int");
+            WriteTemplate(w);
+        }
+
+        public static void WriteTemplate(WorkFolder w)
+        {
             w.Write("t.txt", "class VO {", "%START%", "    private %TYPE% %NAME%;", "%END%", "}");
         }
 
@@ -262,7 +267,7 @@ namespace TL.Tests
                 new[] { "age", "int" },
             };
             w.Book("book.xlsx", WorkFolder.Sheet("一覧", rows), WorkFolder.Sheet("Sheet2", rows.Take(3).ToArray()));
-            w.Write("t.txt", "class VO {", "%START%", "    private %TYPE% %NAME%;", "%END%", "}");
+            WriteTemplate(w);
         }
     }
 }
