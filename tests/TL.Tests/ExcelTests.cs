@@ -37,6 +37,8 @@ namespace TL.Tests
                 // gives its title to the second row too; a vertically merged data cell fills
                 // both rows; reading stops at the empty row 5.
                 Assert.Equal(new[] { "商品", "色" }, ReadByTL(book, R(1, 1, 2, 3), 1, R(3, 1, 0, 3), new List<Cell>(), new List<string>(), false)[0]);
+                // A one-row title range keeps a vertically merged title in that row alone.
+                Assert.Equal(new[] { "商品", "色" }, ReadByTL(book, R(1, 1, 1, 3), 1, R(3, 1, 0, 3), new List<Cell>(), new List<string>(), false)[0]);
                 var cells = ReadByTL(book, R(1, 1, 2, 3), 2, R(3, 1, 0, 3), new List<Cell>(), new List<string>(), false);
                 Assert.Equal(new[] { "コード,名前,色", "001,りんご,赤%CMA%白", "002,いちご,赤%CMA%白" }, cells.Select(r => string.Join(",", r)));
             }
@@ -75,6 +77,21 @@ namespace TL.Tests
                 var etc = new List<Cell> { new Cell { Row = 1, Col = 1, Location = "A1" } };
                 var cells = ReadByTL(book, R(2, 1, 2, 2), 1, R(3, 1, 0, 2), etc, new List<string> { "Rectangle 1" }, false);
                 Assert.Equal(new[] { "A,B,A1,Rectangle 1", "1,2,一覧表,メモ", "3,4,一覧表,メモ" }, cells.Select(r => string.Join(",", r)));
+            }
+        }
+
+        [Fact]
+        public void AllSheetsFindTheShapesByNameAndASheetEndingAboveTheDataGivesItsTitlesOnly()
+        {
+            using (var w = new WorkFolder())
+            {
+                string book = w.Book("b.xlsx",
+                    WorkFolder.Sheet("S1", new[] { new[] { "A" }, new[] { "-" }, new[] { "1" } }, null, new[] { "Rectangle 1", "メモ" }),
+                    WorkFolder.Sheet("S2", new[] { new[] { "A" } }, null, new[] { "Rectangle 1", "メモ" }));
+
+                var sheets = new ExcelByTL().ReadBook(book, "\\all", R(1, 1, 1, 1), 1, R(3, 1, 0, 1), new List<Cell>(), new List<string> { "Rectangle 1" }, false);
+                Assert.Equal(new[] { "A,Rectangle 1", "1,メモ" }, sheets[0].cells.Select(r => string.Join(",", r)));
+                Assert.Equal(new[] { "A,Rectangle 1" }, sheets[1].cells.Select(r => string.Join(",", r)));
             }
         }
 

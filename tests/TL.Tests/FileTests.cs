@@ -10,6 +10,12 @@ namespace TL.Tests
     public class FileTests
     {
         [Fact]
+        public void FileNameWithoutTheLastExtension()
+        {
+            Assert.Equal("a.b", new FileIO().GetFileNameNonKakutyoshi("dir/a.b.txt"));
+        }
+
+        [Fact]
         public void OpenFileOfAMissingFileIsNull()
         {
             using (var w = new WorkFolder())

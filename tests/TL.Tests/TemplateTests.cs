@@ -67,6 +67,8 @@ namespace TL.Tests
         {
             string made = Make(new[] { "G,N", "a,1", "a,2", "b,3" }, "%START%.#Group(%G%)#", "G=%G%", "#Group#%N%", "%END%");
             Assert.StartsWith(Lines("G=a", "       1", "       2", "G=b", "       3"), made);
+            // Each grouped block starts over, though the last key of the one before is the same.
+            Assert.Equal(Lines("a", "a"), Make(new[] { "G", "a", "a" }, "%START%.#Group(%G%)#", "%G%", "%END%", "%START%.#Group(%G%)#", "%G%", "%END%"));
         }
 
         [Fact]
@@ -129,6 +131,7 @@ namespace TL.Tests
         {
             Assert.Equal(Lines(DateTime.Now.ToString("yyyy") + " " + Environment.UserName),
                 Make(new[] { "A", "a" }, "%NOW(yyyy)% %USERNAME%"));
+            Assert.Equal(Lines(Environment.UserName + " a"), Make(new[] { "A", "a", "b" }, "%START%.#One#", "%USERNAME% %A%", "%END%"));
         }
 
         [Fact]

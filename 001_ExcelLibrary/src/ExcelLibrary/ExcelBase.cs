@@ -17,6 +17,11 @@ namespace ExcelLibrary
             using (ComAutoReleasePool cp = new ComAutoReleasePool())
             {
                 object excelApp = CreateObject(cp, "Excel.Application");
+                // CreateObject returns null when no Excel ProgID is registered.
+                if (excelApp == null)
+                {
+                    throw new ExcelLibraryException("Excelがインストールされていません。");
+                }
                 try
                 {
                     string ver = (string)Property(cp, excelApp, "Version");

@@ -14,9 +14,8 @@ namespace FileUtil
                 return null;
             }
             FileInfo fi = new FileInfo(path);
-            // Split takes the part before the first dot, so "a.b.txt" gives "a" and a name
-            // starting with a dot gives an empty string.
-            return fi.Name.Split('.')[0];
+            // Only the last extension is dropped, so "a.b.txt" gives "a.b".
+            return Path.GetFileNameWithoutExtension(fi.Name);
         }
 
         public string GetFileName(string path)
@@ -37,9 +36,8 @@ namespace FileUtil
             }
             string[] arrStr = path.Split('\\');
             FileInfo fi = new FileInfo(path);
-            // Replace removes every occurrence of the file name, so "C:\x\x" becomes "C:\"; the
-            // trailing separator stays on the result.
-            return path.Replace(fi.Name, "");
+            // Only the file name at the end is cut off; the trailing separator stays on the result.
+            return path.Substring(0, path.Length - fi.Name.Length);
         }
 
         public List<String> OpenFile(string path)

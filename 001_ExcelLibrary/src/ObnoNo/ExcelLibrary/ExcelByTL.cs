@@ -237,7 +237,7 @@ namespace ObnoNo.ExcelLibrary
 
                         // タイトル行が２行以上存在し、
                         // ２行目にタイトル名が存在する場合、２行目に１行目の情報を設定する処理
-                        if (i == 0 && colSpan == 2)
+                        if (i == 0 && colSpan == 2 && titleRowCount > 1)
                         {
                             if (str == "")
                             {
@@ -303,17 +303,18 @@ namespace ObnoNo.ExcelLibrary
             var lstArrCell = new List<List<string>>();
 
             string[,] arrData = null;
+            var lstShpText = new List<string>();
             var row = dataRow1;
 
             using (var pool = new global::ExcelLibrary.ComAutoReleasePool())
             {
                 var cells = Property(pool, sheet, "Cells");
                 // 11 is the xlCellTypeLastCell constant: the last used cell sets the upper row
-                // bound and the array size.
+                // bound and the array size; a last row above the first data row gives no rows.
                 var lastCell = Method(pool, cells, "SpecialCells", 11, Type.Missing);
                 var dataRow2 = (int)Property(pool, lastCell, "Row");
 
-                var dataRowCount = dataRow2 - dataRow1 + 1;
+                var dataRowCount = Math.Max(dataRow2 - dataRow1 + 1, 0);
                 var dataColCount = dataCol2 - dataCol1 + 1;
                 arrData = new string[dataRowCount, dataColCount];
 
@@ -435,10 +436,8 @@ namespace ObnoNo.ExcelLibrary
                         // Only the first 200 characters of each shape's text are read.
                         var characters = Method(pool2, textFrame, "Characters", 0, 200);
                         var text = Property(pool2, characters, "Text");
-                        // The list entries are overwritten in place, from shape names to shape
-                        // text, so the caller's list holds text after this call and its names are
-                        // gone.
-                        lstShp[shpNo] = text.ToString();
+                        // The text goes to its own list, so the names stay for the next sheet.
+                        lstShpText.Add(text.ToString());
                     }
                 }
             }
@@ -463,7 +462,7 @@ namespace ObnoNo.ExcelLibrary
                     lineCells.Add(cell.Value);
                 }
 
-                foreach (var shp in lstShp)
+                foreach (var shp in lstShpText)
                 {
                     lineCells.Add(shp);
                 }

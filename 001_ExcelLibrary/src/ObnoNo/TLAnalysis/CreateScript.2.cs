@@ -32,8 +32,7 @@ namespace ObnoNo
         public List<string> LstValue { get; set; }  //値
         public override string ToString()
         {
-            // LstValue is a List, so this prints its type name, not the values.
-            return TemplateValue + "," + LstValue;
+            return TemplateValue + "," + string.Join(",", LstValue);
         }
     }
 }

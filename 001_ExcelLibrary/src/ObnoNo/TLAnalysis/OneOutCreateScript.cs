@@ -26,8 +26,8 @@ namespace ObnoNo.TLAnalysis
         private int groupAreaNameCol;
 
         /// <summary>
-        /// Group key of the last record that was output; it is kept across blocks and calls, and
-        /// records with the same key in a row are skipped.
+        /// Group key of the last record that was output; it is reset at the start of each block
+        /// and loop pass, and records with the same key in a row are skipped.
         /// </summary>
         private string wkLstValue = "";                                                 //グループキー
 
@@ -103,6 +103,7 @@ namespace ObnoNo.TLAnalysis
                 int loopBlocCount = GetLoopBlocCount(lineIdx);
                 for (int j = 0; j < loopBlocCount; j++)
                 {
+                    wkLstValue = "";
                     // lstRepVal[0] sets the record count; every column has the same count because
                     // SetValueList rejects lines of any other width.
                     for (int lstValueIdx = 0; lstValueIdx < this.lstRepVal[0].LstValue.Count; lstValueIdx++)
@@ -177,7 +178,7 @@ namespace ObnoNo.TLAnalysis
                 RowNum(ref line, lstValueIdx + 1);
                 // The non-short-circuit | makes both Now and Username run and replace their tokens
                 // even when isOne is already set.
-                this.isOne = this.isOne || Now(ref line) | Username(ref line);
+                this.isOne = this.isOne | Now(ref line) | Username(ref line);
                 Now2(ref line);
                 Username2(ref line);
 
