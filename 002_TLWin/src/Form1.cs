@@ -593,9 +593,8 @@ namespace TLWin
         /// </returns>
         private static bool IsExcelFile(FileInfo f)
         {
-            // The extension check is case-sensitive, so ".XLS" falls through and is read as a
-            // delimited text file.
-            return f.Extension == ".xls" || f.Extension == ".xlsx";
+            // The extension check ignores case, so ".XLS" is read as a workbook too.
+            return f.Extension.ToLower() == ".xls" || f.Extension.ToLower() == ".xlsx";
         }
 
 

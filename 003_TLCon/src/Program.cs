@@ -231,12 +231,11 @@ namespace TLCon
         }
 
         /// <summary>
-        /// The extension comparison is case-sensitive, so a file ending in ".XLS" is not treated as
-        /// a spreadsheet.
+        /// The extension comparison ignores case, so a file ending in ".XLS" is a spreadsheet too.
         /// </summary>
         private static bool IsExcelFile(FileInfo f)
         {
-            return f.Extension == ".xls" || f.Extension == ".xlsx";
+            return f.Extension.ToLower() == ".xls" || f.Extension.ToLower() == ".xlsx";
         }
 
         private static bool IsErrCellStringFormat(string str, out int row, out int col)
@@ -673,6 +672,7 @@ namespace TLCon
                 strErr.Append("\r\nファイルを出力することができませんでした。");
                 strErr.Append("\r\n出力パス：" + new FileInfo(fileName).FullName);
                 Console.WriteLine(strErr);
+                result = false;
             }
             catch (Exception)
             {
