@@ -34,7 +34,6 @@ namespace FileUtil
             {
                 return null;
             }
-            string[] arrStr = path.Split('\\');
             FileInfo fi = new FileInfo(path);
             // Only the file name at the end is cut off; the trailing separator stays on the result.
             return path.Substring(0, path.Length - fi.Name.Length);
@@ -63,7 +62,6 @@ namespace FileUtil
 
         public void WriteFile(string path, string str, string enc)
         {
-            List<String> lstLine = new List<string>();
             FileInfo fi = new FileInfo(path);
             if (!Directory.Exists(fi.DirectoryName))
             {

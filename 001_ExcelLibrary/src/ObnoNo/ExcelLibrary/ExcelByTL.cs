@@ -131,7 +131,7 @@ namespace ObnoNo.ExcelLibrary
                     var col = titleCol1;
                     // Zero-based column index into arrTitles, while col is the one-based sheet
                     // column.
-                    var babyCol = 0;
+                    var arrCol = 0;
 
                     // データ行の開始列をベースにする
                     var dataCol1 = dataCells.StartCol;
@@ -142,7 +142,7 @@ namespace ObnoNo.ExcelLibrary
 
                     while (col <= titleCol2)
                     {
-                        var colSpan = 0;
+                        var rowSpan = 0;
                         var colCount = 0;  // 色々なロジックで値を同じにしておく
                         string str = null;
 
@@ -161,7 +161,7 @@ namespace ObnoNo.ExcelLibrary
                             var lineCount = (int)Property(pool2, mergeRows, "Count");
                             // Number of sheet rows the merge area spans; a span of 2 on the first
                             // title row copies the text into the second title row.
-                            colSpan = lineCount;
+                            rowSpan = lineCount;
 
                             if (isDataRowBase)
                             {
@@ -223,34 +223,34 @@ namespace ObnoNo.ExcelLibrary
 
                         // The first value written wins, so a value copied down from the row above
                         // is not overwritten.
-                        if (string.IsNullOrEmpty(arrTitles[i, babyCol]))
+                        if (string.IsNullOrEmpty(arrTitles[i, arrCol]))
                         {
                             if (str == "")
                             {
-                                arrTitles[i, babyCol] = OTHER_CELL;
+                                arrTitles[i, arrCol] = OTHER_CELL;
                             }
                             else
                             {
-                                arrTitles[i, babyCol] = str;
+                                arrTitles[i, arrCol] = str;
                             }
                         }
 
                         // タイトル行が２行以上存在し、
                         // ２行目にタイトル名が存在する場合、２行目に１行目の情報を設定する処理
-                        if (i == 0 && colSpan == 2 && titleRowCount > 1)
+                        if (i == 0 && rowSpan == 2 && titleRowCount > 1)
                         {
                             if (str == "")
                             {
-                                arrTitles[1, babyCol] = OTHER_CELL;
+                                arrTitles[1, arrCol] = OTHER_CELL;
                             }
                             else
                             {
-                                arrTitles[1, babyCol] = str;
+                                arrTitles[1, arrCol] = str;
                             }
                         }
 
                         col++;
-                        babyCol++;
+                        arrCol++;
                     }
 
                     i++;
@@ -309,9 +309,9 @@ namespace ObnoNo.ExcelLibrary
             using (var pool = new global::ExcelLibrary.ComAutoReleasePool())
             {
                 var cells = Property(pool, sheet, "Cells");
-                // 11 is the xlCellTypeLastCell constant: the last used cell sets the upper row
-                // bound and the array size; a last row above the first data row gives no rows.
-                var lastCell = Method(pool, cells, "SpecialCells", 11, Type.Missing);
+                // The last used cell sets the upper row bound and the array size; a last row above
+                // the first data row gives no rows.
+                var lastCell = Method(pool, cells, "SpecialCells", (int)global::ExcelLibrary.ExcelConst.SpecialCells.xlCellTypeLastCell, Type.Missing);
                 var dataRow2 = (int)Property(pool, lastCell, "Row");
 
                 var dataRowCount = Math.Max(dataRow2 - dataRow1 + 1, 0);
@@ -322,15 +322,15 @@ namespace ObnoNo.ExcelLibrary
                 var flg = true;
                 // Reading stops at the first row whose first data column is empty, even if later
                 // rows hold data.
-                while (row <= dataRow2 && flg != false)
+                while (row <= dataRow2 && flg)
                 {
                     var col = dataCol1;
-                    var babyCol = 0;
+                    var arrCol = 0;
                     var wkColCount = 0;
                     var flgCol = true;
                     while (col <= dataCol2)
                     {
-                        var colSpan = 0;
+                        var rowSpan = 0;
                         string str = null;
                         using (var pool2 = new global::ExcelLibrary.ComAutoReleasePool())
                         {
@@ -351,18 +351,18 @@ namespace ObnoNo.ExcelLibrary
                                 var mergeColumns = Property(pool2, mergeArea, "Columns");
                                 wkColCount = (int)Property(pool2, mergeColumns, "Count");
                             }
-                            colSpan = lineCount;
+                            rowSpan = lineCount;
                         }
 
-                        if (string.IsNullOrEmpty(arrData[wkDataRowCount, babyCol]))
+                        if (string.IsNullOrEmpty(arrData[wkDataRowCount, arrCol]))
                         {
                             if (str == "" && !flgCol)
                             {
-                                arrData[wkDataRowCount, babyCol] = OTHER_CELL;
+                                arrData[wkDataRowCount, arrCol] = OTHER_CELL;
                             }
                             else
                             {
-                                arrData[wkDataRowCount, babyCol] = str;
+                                arrData[wkDataRowCount, arrCol] = str;
                                 flgCol = false;
                             }
                         }
@@ -371,14 +371,14 @@ namespace ObnoNo.ExcelLibrary
                             flgCol = false;
                         }
 
-                        // 現在行 + colSpan が対象シートの最終行より大きい場合は改ページ終了と判定する
-                        if (row - 1 + colSpan <= dataRow2)
+                        // 現在行 + rowSpan が対象シートの最終行より大きい場合は改ページ終了と判定する
+                        if (row - 1 + rowSpan <= dataRow2)
                         {
-                            for (var wkCol = wkDataRowCount + 1; wkCol < wkDataRowCount + colSpan; wkCol++)
+                            for (var wkRow = wkDataRowCount + 1; wkRow < wkDataRowCount + rowSpan; wkRow++)
                             {
                                 if (str != "")
                                 {
-                                    arrData[wkCol, babyCol] = str;
+                                    arrData[wkRow, arrCol] = str;
                                 }
                             }
                         }
@@ -388,18 +388,18 @@ namespace ObnoNo.ExcelLibrary
                         {
                             // An empty first column ends the sheet; break leaves this row
                             // unfinished, and row is not advanced, so the row is not output.
-                            if (arrData[wkDataRowCount, babyCol] == "")
+                            if (arrData[wkDataRowCount, arrCol] == "")
                             {
                                 flg = false;
                                 wkColCount = 0;
                                 break;
-                                //(wkRow - 1 + colSpan個  すると、未入力行が現れた時に typemismatchエラーになるからbreak  )
+                                //(wkRow - 1 + rowSpan個  すると、未入力行が現れた時に typemismatchエラーになるからbreak  )
                             }
                         }
                         //　対象シートのa3のデータが見えなくなったら抜ける　End
                         wkColCount--;
                         col++;
-                        babyCol++;
+                        arrCol++;
                     }
 
                     if (flg)

@@ -80,12 +80,11 @@ namespace ObnoNo.TLAnalysis
         public string InitCap(string str,int no)
         {
             //先頭文字や「_」の次の文字はそのまま、それ以外は小文字にする
-            string val1 = str;
             StringBuilder sb = new StringBuilder();
             bool isUpper = true;
-            for (int i = 0; i < val1.Length; i++)
+            for (int i = 0; i < str.Length; i++)
             {
-                char c = val1[i];
+                char c = str[i];
                 if (no == 2 && i == 0)
                 {
                     //２(小文字２個目以降）の場合で先頭行の場合は小文字にする
@@ -140,7 +139,7 @@ namespace ObnoNo.TLAnalysis
         //Nullか空文字の場合はTRUEを返す
         protected bool IsNullOrEmpty(string str)
         {
-            return (str == null || str.Length == 0) ? true : false;
+            return str == null || str.Length == 0;
         }
 
         protected string byName;

@@ -85,7 +85,6 @@ namespace ObnoNo.TLAnalysis
                 ReplaceValue rpv = lstRepVal[repCount];
                 string templateValue = "%" + rpv.TemplateValue.Replace("%", "") + "%";
                 string repValue = rpv.LstValue[lstValueIdx];
-                string exStr2 = "";
 
                 //制御系
                 UpperLower(line, templateValue, ref repValue, sb);
@@ -98,9 +97,7 @@ namespace ObnoNo.TLAnalysis
                 }
 
                 //繰り返し文字列行内に存在する置換文字を置換する
-                {
-                    sb.Replace(templateValue + exStr2, repValue);
-                }
+                sb.Replace(templateValue, repValue);
             }
             return lineIdx;
         }

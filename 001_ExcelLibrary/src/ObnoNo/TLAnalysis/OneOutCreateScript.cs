@@ -29,7 +29,7 @@ namespace ObnoNo.TLAnalysis
         /// Group key of the last record that was output; it is reset at the start of each block
         /// and loop pass, and records with the same key in a row are skipped.
         /// </summary>
-        private string wkLstValue = "";                                                 //グループキー
+        private string groupKey = "";                                                   //グループキー
 
 
         #endregion
@@ -103,7 +103,7 @@ namespace ObnoNo.TLAnalysis
                 int loopBlocCount = GetLoopBlocCount(lineIdx);
                 for (int j = 0; j < loopBlocCount; j++)
                 {
-                    wkLstValue = "";
+                    groupKey = "";
                     // lstRepVal[0] sets the record count; every column has the same count because
                     // SetValueList rejects lines of any other width.
                     for (int lstValueIdx = 0; lstValueIdx < this.lstRepVal[0].LstValue.Count; lstValueIdx++)
@@ -118,13 +118,13 @@ namespace ObnoNo.TLAnalysis
                         {
                             // Consecutive records with the same group value produce output only
                             // once.
-                            if (wkLstValue == this.lstRepVal[groupAreaNameCol].LstValue[lstValueIdx])
+                            if (groupKey == this.lstRepVal[groupAreaNameCol].LstValue[lstValueIdx])
                             {
                                 continue;
                             }
                             else
                             {
-                                wkLstValue = this.lstRepVal[groupAreaNameCol].LstValue[lstValueIdx];
+                                groupKey = this.lstRepVal[groupAreaNameCol].LstValue[lstValueIdx];
                             }
                         }
 
@@ -403,7 +403,7 @@ namespace ObnoNo.TLAnalysis
                 // the trailing line break is removed when the key changes.
                 for (int i = lstValueIdx; i < this.lstRepVal[0].LstValue.Count; i++)
                 {
-                    if (wkLstValue == this.lstRepVal[groupAreaNameCol].LstValue[i])
+                    if (groupKey == this.lstRepVal[groupAreaNameCol].LstValue[i])
                     {
                         this.Replace(sb, 0, lineIdx, i, line);
                         sb.Append(KAIGYO);
@@ -466,12 +466,11 @@ namespace ObnoNo.TLAnalysis
 
         protected bool Fastoutnextescape(ref string line, int row)
         {
-            bool isTrue = false;
             if (Regex.IsMatch(line, FASTOUTNEXTESCAPE))
             {
                 throw new CreateScriptException(row + 1 + "行目：FASTをFIRSTに修正してください。");
             }
-            return isTrue;
+            return false;
         }
 
         protected void Firstnotout(ref string line, int row)
