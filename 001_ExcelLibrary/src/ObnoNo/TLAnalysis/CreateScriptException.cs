@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 
 namespace ObnoNo.TLAnalysis
 {
@@ -17,22 +16,6 @@ namespace ObnoNo.TLAnalysis
         private CreateScriptException()
             : base()
         {
-        }
-    }
-}
-
-namespace ObnoNo
-{
-    /// <summary>
-    /// CSVを元にテンプレートを書き換える
-    /// </summary>
-    public class ReplaceValue
-    {
-        public string TemplateValue { get; set; }	//置換文字
-        public List<string> LstValue { get; set; }  //値
-        public override string ToString()
-        {
-            return TemplateValue + "," + string.Join(",", LstValue);
         }
     }
 }
