@@ -61,7 +61,7 @@ namespace TLWin
         /// <summary>
         /// テンプレートファイルのパス一覧
         /// </summary>
-        private FilePathList lstTxtTemplateFilehPath = new FilePathList();
+        private FilePathList lstTxtTemplateFilePath = new FilePathList();
 
 
         /// <summary>
@@ -80,15 +80,15 @@ namespace TLWin
             this.txtSheetName.Enabled = true;
 
             // パス一覧ファイルを取得する
-            List<string> _lstInuput = null;
+            List<string> _lstInput = null;
             // The recent-path lists load from relative paths under conf/path. That makes them
             // depend on the current working directory, not the executable's folder.
-            _lstInuput = io.OpenFile(PATH_CONF_PATH + FILE_INFILE_LIST);
-            this.lstTxtInputFilePath.AddFileNameRange(_lstInuput);
+            _lstInput = io.OpenFile(PATH_CONF_PATH + FILE_INFILE_LIST);
+            this.lstTxtInputFilePath.AddFileNameRange(_lstInput);
 
             List<string> _lstTemplate = null;
             _lstTemplate = io.OpenFile(PATH_CONF_PATH + FILE_TPLFILE_LIST);
-            this.lstTxtTemplateFilehPath.AddFileNameRange(_lstTemplate);
+            this.lstTxtTemplateFilePath.AddFileNameRange(_lstTemplate);
 
             // コンボボックスへセット
             SetComboboxItemsByInputFile("");
@@ -112,7 +112,7 @@ namespace TLWin
 
             // 再度パスリストファイルを作成する
             io.WriteFile(PATH_CONF_PATH + FILE_INFILE_LIST, this.lstTxtInputFilePath.GetFilePathListKey());
-            io.WriteFile(PATH_CONF_PATH + FILE_TPLFILE_LIST, this.lstTxtTemplateFilehPath.GetFilePathListKey());
+            io.WriteFile(PATH_CONF_PATH + FILE_TPLFILE_LIST, this.lstTxtTemplateFilePath.GetFilePathListKey());
         }
 
         /// <summary>
@@ -185,13 +185,13 @@ namespace TLWin
                 {
 
                     // 設定内容取得
-                    int titleStartRow, titleStartCol, titleEndRow, titleEndCol, dataStartRow, datatartCol;
+                    int titleStartRow, titleStartCol, titleEndRow, titleEndCol, dataStartRow, dataStartCol;
                     List<Cell> lstEtcCell = null;
                     List<string> lstShp = null;
 
                     // A true result means an error message has already been shown and focus moved,
                     // so this method just returns.
-                    if (IsErrXls(f, out titleStartRow, out titleStartCol, out titleEndRow, out titleEndCol, out dataStartRow, out datatartCol, out lstEtcCell, out lstShp))
+                    if (IsErrXls(f, out titleStartRow, out titleStartCol, out titleEndRow, out titleEndCol, out dataStartRow, out dataStartCol, out lstEtcCell, out lstShp))
                     {
                         return;
                     }
@@ -209,10 +209,10 @@ namespace TLWin
                     };
 
                     // データ行（開始セル）
-                    Range cellTitleE = new Range
+                    Range cellDataS = new Range
                     {
                         StartRow = dataStartRow,
-                        StartCol = datatartCol,
+                        StartCol = dataStartCol,
                         EndRow = 0,
                         EndCol = cellTitleS.EndCol
                     };
@@ -222,7 +222,7 @@ namespace TLWin
                                                                         , (this.rdoSheetPtnAll.Checked) ? "\\all" : this.txtSheetName.Text
                                                                         , cellTitleS
                                                                         , (this.chkTitleTwo.Checked && titleStartRow < titleEndRow) ? 2 : 1
-                                                                        , cellTitleE
+                                                                        , cellDataS
                                                                         , lstEtcCell
                                                                         , lstShp
                                                                         , (this.chkDataRowBase.Checked)
@@ -603,7 +603,7 @@ namespace TLWin
         /// first error after showing a message and focusing the field. The out values start at 0 or
         /// empty lists, so they are defined even on an early return.
         /// </summary>
-        private bool IsErrXls(FileInfo f, out int titleStartRow, out int titleStartCol, out int titleEndRow, out int titleEndCol, out int dataStartRow, out int datatartCol, out List<Cell> lstEtcCell, out List<string> lstShp)
+        private bool IsErrXls(FileInfo f, out int titleStartRow, out int titleStartCol, out int titleEndRow, out int titleEndCol, out int dataStartRow, out int dataStartCol, out List<Cell> lstEtcCell, out List<string> lstShp)
         {
 
             titleStartRow = 0;
@@ -611,7 +611,7 @@ namespace TLWin
             titleEndRow = 0;
             titleEndCol = 0;
             dataStartRow = 0;
-            datatartCol = 0;
+            dataStartCol = 0;
             lstEtcCell = new List<Cell>();
             lstShp = new List<string>();
 
@@ -706,7 +706,7 @@ namespace TLWin
             }
 
             // （データ行開始セル）
-            if (IsErrCellStringFormat(this.txtDataStart.Text, out dataStartRow, out datatartCol))
+            if (IsErrCellStringFormat(this.txtDataStart.Text, out dataStartRow, out dataStartCol))
             {
                 ErrorMessageBox("データ行開始セルが正しくありません。");
                 this.txtDataStart.SelectAll();
@@ -982,9 +982,9 @@ namespace TLWin
         /// <param name="filePath"></param>
         private void SetComboboxItemsByTemplateFile(string filePath)
         {
-            this.lstTxtTemplateFilehPath.AddFileName(filePath);
+            this.lstTxtTemplateFilePath.AddFileName(filePath);
             this.txtTemplateFile.Items.Clear();
-            this.txtTemplateFile.Items.AddRange(this.lstTxtTemplateFilehPath.GetFilePathListKey().ToArray());
+            this.txtTemplateFile.Items.AddRange(this.lstTxtTemplateFilePath.GetFilePathListKey().ToArray());
         }
 
         /// <summary>
