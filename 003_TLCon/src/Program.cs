@@ -42,8 +42,8 @@ namespace TLCon
             }
             else if (args.Length == 1)
             {
-                string aa = args[0];
-                if (aa == "?" || aa == "/?" || aa == "-?")
+                string arg = args[0];
+                if (arg == "?" || arg == "/?" || arg == "-?")
                 {
                     PrintHelp();
                 }
@@ -67,7 +67,6 @@ namespace TLCon
             string strTpl    = "";
             string strOut    = "";
             string strEnc    = "";
-            string enc       = "";
             string strConfig = "";
             bool isErr = false;
 
@@ -205,7 +204,7 @@ namespace TLCon
                 }
 
             }
-            CsvToOutFile(mode, strIn, strTpl, strOut, enc, strEnc, strConfig);
+            CsvToOutFile(mode, strIn, strTpl, strOut, strEnc, strConfig);
         }
 
         private static void PrintHelp()
@@ -261,22 +260,22 @@ namespace TLCon
             txtShp = "";
             isDataRowBase = false;
 
-            List<string> arrXmlXlsConf = io.OpenFile(txtXlsConf);
+            List<string> lstXlsConf = io.OpenFile(txtXlsConf);
             // A 9-line config has no shape list and no row-base flag, so those two fields are
             // forced to their defaults.
-            if (arrXmlXlsConf != null && arrXmlXlsConf.Count == 9)
+            if (lstXlsConf != null && lstXlsConf.Count == 9)
             {
                 try
                 {
-                    rdoSheetPtnAll = bool.Parse(arrXmlXlsConf[0]);
-                    rdoSheetPtnSelect = bool.Parse(arrXmlXlsConf[1]);
-                    txtKakutyoshi = arrXmlXlsConf[2];
-                    txtSheetName = arrXmlXlsConf[3];
-                    txtTitleStart = arrXmlXlsConf[4];
-                    txtTitleEnd = arrXmlXlsConf[5];
-                    chkTitleTwo = bool.Parse(arrXmlXlsConf[6]);
-                    txtDataStart = arrXmlXlsConf[7];
-                    txtEtc = arrXmlXlsConf[8];
+                    rdoSheetPtnAll = bool.Parse(lstXlsConf[0]);
+                    rdoSheetPtnSelect = bool.Parse(lstXlsConf[1]);
+                    txtKakutyoshi = lstXlsConf[2];
+                    txtSheetName = lstXlsConf[3];
+                    txtTitleStart = lstXlsConf[4];
+                    txtTitleEnd = lstXlsConf[5];
+                    chkTitleTwo = bool.Parse(lstXlsConf[6]);
+                    txtDataStart = lstXlsConf[7];
+                    txtEtc = lstXlsConf[8];
                     txtShp = "";
                     isDataRowBase = false;
                 }
@@ -297,21 +296,21 @@ namespace TLCon
             }
             // An 11-line config adds the shape list (line 10) and the data-row-base flag (line
             // 11). Any count other than 9 or 11 keeps the defaults set above.
-            if (arrXmlXlsConf != null && arrXmlXlsConf.Count == 11)
+            if (lstXlsConf != null && lstXlsConf.Count == 11)
             {
                 try
                 {
-                    rdoSheetPtnAll = bool.Parse(arrXmlXlsConf[0]);
-                    rdoSheetPtnSelect = bool.Parse(arrXmlXlsConf[1]);
-                    txtKakutyoshi = arrXmlXlsConf[2];
-                    txtSheetName = arrXmlXlsConf[3];
-                    txtTitleStart = arrXmlXlsConf[4];
-                    txtTitleEnd = arrXmlXlsConf[5];
-                    chkTitleTwo = bool.Parse(arrXmlXlsConf[6]);
-                    txtDataStart = arrXmlXlsConf[7];
-                    txtEtc = arrXmlXlsConf[8];
-                    txtShp = arrXmlXlsConf[9];
-                    isDataRowBase = bool.Parse(arrXmlXlsConf[10]);
+                    rdoSheetPtnAll = bool.Parse(lstXlsConf[0]);
+                    rdoSheetPtnSelect = bool.Parse(lstXlsConf[1]);
+                    txtKakutyoshi = lstXlsConf[2];
+                    txtSheetName = lstXlsConf[3];
+                    txtTitleStart = lstXlsConf[4];
+                    txtTitleEnd = lstXlsConf[5];
+                    chkTitleTwo = bool.Parse(lstXlsConf[6]);
+                    txtDataStart = lstXlsConf[7];
+                    txtEtc = lstXlsConf[8];
+                    txtShp = lstXlsConf[9];
+                    isDataRowBase = bool.Parse(lstXlsConf[10]);
                 }
                 catch (Exception)
                 {
@@ -336,10 +335,10 @@ namespace TLCon
         /// </summary>
         private static bool IsErrXls(FileInfo f, string outFile,
             out int titleStartRow, out int titleStartCol, out int titleEndRow, out int titleEndCol,
-            out int dataStartRow, out int datatartCol, out List<Cell> lstEtcCell, out List<string> lstShp)
+            out int dataStartRow, out int dataStartCol, out List<Cell> lstEtcCell, out List<string> lstShp)
         {
             titleStartRow = 0; titleStartCol = 0; titleEndRow = 0; titleEndCol = 0;
-            dataStartRow = 0; datatartCol = 0;
+            dataStartRow = 0; dataStartCol = 0;
             lstEtcCell = new List<Cell>();
             lstShp = new List<string>();
             if (!f.Exists)
@@ -411,7 +410,7 @@ namespace TLCon
                 return true;
             }
 
-            if (IsErrCellStringFormat(txtDataStart, out dataStartRow, out datatartCol))
+            if (IsErrCellStringFormat(txtDataStart, out dataStartRow, out dataStartCol))
             {
                 Console.WriteLine("データ行開始セルが正しくありません。");
                 return true;
@@ -473,9 +472,8 @@ namespace TLCon
             string strIn = args[0];
             string strTpl = args[1];
             string strOut = args[2];
-            string strEnc = args[3];
-            string enc = args[4];
-            string xlsconf = args[5];
+            string enc = args[3];
+            string xlsconf = args[4];
 
             if (xlsconf != "")
             {
@@ -490,12 +488,12 @@ namespace TLCon
                 int titleEndRow;
                 int titleEndCol;
                 int dataStartRow;
-                int datatartCol;
+                int dataStartCol;
                 List<Cell> lstEtcCell = null;
                 List<string> lstShp = null;
                 Console.WriteLine(xlsconf + "ファイル チェック開始。");
                 if (IsErrXls(file, strOut, out titleStartRow, out titleStartCol, out titleEndRow, out titleEndCol,
-                                out dataStartRow, out datatartCol, out lstEtcCell, out lstShp))
+                                out dataStartRow, out dataStartCol, out lstEtcCell, out lstShp))
                 {
                     Console.WriteLine("エラー：処理を完了できませんでした。");
                     return;
@@ -514,7 +512,7 @@ namespace TLCon
                 ExcelLibrary.Range _data = new ExcelLibrary.Range()
                 {
                     StartRow = dataStartRow,
-                    StartCol = datatartCol,
+                    StartCol = dataStartCol,
                     EndRow = 0,
                     EndCol = _title.EndCol,
                 };
