@@ -172,22 +172,22 @@ namespace ExcelLibrary
                         int incCol = 0;
                         string value = null;
 
-                        using (ComAutoReleasePool csv = new ComAutoReleasePool())
+                        using (ComAutoReleasePool cellPool = new ComAutoReleasePool())
                         {
-                            object cell = Property(csv, cells, "Item", row, col);
-                            object mergeRange = Property(csv, cell, "MergeArea");
+                            object cell = Property(cellPool, cells, "Item", row, col);
+                            object mergeRange = Property(cellPool, cell, "MergeArea");
                             // Text is the displayed, formatted text, not the raw value.
-                            value = (string)Property(csv, cell, "Text");
-                            object mergeRows = Property(csv, mergeRange, "Rows");
-                            int rowCountOfMerge = (int)Property(csv, mergeRows, "Count");
+                            value = (string)Property(cellPool, cell, "Text");
+                            object mergeRows = Property(cellPool, mergeRange, "Rows");
+                            int rowCountOfMerge = (int)Property(cellPool, mergeRows, "Count");
 
                             /* 最も大きい結合行数を求める*/
                             if (maxRowOfMerge < rowCountOfMerge)
                             {
                                 maxRowOfMerge = rowCountOfMerge;
                             }
-                            object mergeCols = Property(csv, mergeRange, "Columns");
-                            incCol = (int)Property(csv, mergeCols, "Count");
+                            object mergeCols = Property(cellPool, mergeRange, "Columns");
+                            incCol = (int)Property(cellPool, mergeCols, "Count");
                         }
 
                         valueList.Add(value);

@@ -90,9 +90,9 @@ namespace FileUtil
             }
 
             // The append flag is false, so an existing file is overwritten.
-            using (StreamWriter sr = new StreamWriter(path, false, encoding))
+            using (StreamWriter sw = new StreamWriter(path, false, encoding))
             {
-                sr.Write(str);
+                sw.Write(str);
             }
         }
 
